@@ -19,6 +19,15 @@ public class CarAiManager : MonoBehaviour
     {
 		for(int i=0;i< carManager.carList.Count;i++)
         {
+            // Each car starts its road at a point no other car stands near, at the game's move speed.
+            List<Vector3> wps = RandomRoad();
+            while (CheckIsNear(wps[0]))
+            {
+                wps = RandomRoad();
+            }
+            carManager.carList[i].transform.localPosition = wps[0];
+            carManager.carList[i].path.wps = wps;
+            carManager.carList[i].SetPathConfig(GlobalData.MpveSpeed);
         }
 	}
 

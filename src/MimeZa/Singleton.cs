@@ -1,0 +1,22 @@
+namespace MimeZa
+{
+    /// <summary>
+    /// A plain C# singleton, made on first use.
+    /// </summary>
+    public class Singleton<T> where T : new()
+    {
+        private static T instance;
+
+        public static T Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new T();
+                }
+                return instance;
+            }
+        }
+    }
+}
