@@ -25,6 +25,7 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
+        EventControl.RemvoeListener(this);
         UnityHost.Reset();
         Directory.Delete(DataPath, true);
     }
