@@ -13,6 +13,7 @@ using UnityEngine.EventSystems;
 static class Program
 {
     static Joystick joystick;
+    static int fadedFrames;
 
     static void Main()
     {
@@ -34,6 +35,7 @@ static class Program
                 Steer(pool);
             }
             UnityHost.Step();
+            fadedFrames += pool.BuildingList.Any(building => building.GetComponent<MeshRenderer>().material.shader.name == "Mobile/Diffuse Alpha") ? 1 : 0;
             foreach (BaseBall ball in pool.PlayerList.Where(ball => ball.isDead != dead[ball]))
             {
                 dead[ball] = ball.isDead;
@@ -81,5 +83,8 @@ static class Program
             string.Format("{0}: score {1}, scale {2:0.00}, kills {3}", Name(ball), ball.score, ball.scale, ball.killPlayerCount))));
         Console.WriteLine("       cars at " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<CarAI>().Select(car =>
             string.Format("({0:0},{1:0}){2}", car.transform.position.x, car.transform.position.z, car.isDead ? " killed" : car.isMoving ? "" : " stopped"))));
+        Transform canvas = UiRoot.uiRoot.UiCanvas.transform;
+        Console.WriteLine("       frames with a building faded in front of the camera: " + fadedFrames + ", rival arrows shown: " + Enumerable.Range(0, canvas.childCount).Count(i => canvas.GetChild(i).gameObject.activeSelf));
+        fadedFrames = 0;
     }
 }

@@ -46,8 +46,6 @@ namespace XLua
             translators.Add(script, translator);
             Global = new LuaTable(script.Globals);
             script.Globals["CS"] = translator.Namespace("");
-            script.Globals["typeof"] = DynValue.NewCallback((c, a) => ObjectTranslator.ToLua(script, a[0].Type == DataType.Table
-                ? translator.classes.FirstOrDefault(x => x.Value == a[0].Table).Key : a[0].UserData?.Descriptor.Type));
             Action<LuaEnv, ObjectTranslator>[] all;
             lock (initers) all = initers.ToArray();
             foreach (var init in all) init(this, translator);
