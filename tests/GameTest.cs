@@ -18,6 +18,8 @@ public abstract class GameTest : IDisposable
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
         UnityHost.Reset();
+        // Bots, respawns and roads draw from Random: a fixed seed makes each run the same.
+        UnityEngine.Random.InitState(1);
         GlobalData.GameStart = false;
         ConfigMgr.Init();
         LocalDadaMgr.Init();

@@ -94,6 +94,10 @@ public class RoundTests : GameTest
         UnityHost.Run(0.2f);
         Assert.False(hut.gameObject.activeSelf);
 
+        tower.AwakeUpRigidbody();
+        // Mass 5 (the name's second letter) pushed down by 100 * 5 * 5 for one physics step.
+        Assert.Equal(-2500 / 5 / 60f, tower.GetComponent<Rigidbody>().velocity.y, 3);
+
         pool.CloseLight(2.5f);
         Assert.Equal(UnityEngine.Rendering.ShadowCastingMode.Off, hut.GetComponent<MeshRenderer>().shadowCastingMode);
         Assert.Equal(UnityEngine.Rendering.ShadowCastingMode.On, house.GetComponent<MeshRenderer>().shadowCastingMode);
