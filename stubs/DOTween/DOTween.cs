@@ -4,16 +4,16 @@ using UnityEngine;
 
 namespace DG.Tweening.Plugins.Options
 {
-    public enum OrientType { None, ToPath, LookAtTransform, LookAtPosition }
+    public enum OrientType { ToPath }
 }
 
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad }
+    public enum Ease { Linear }
 
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart }
 
     /// <summary>Plays linearly over duration, restarting each loop (-1 loops forever).</summary>
     public class Tween

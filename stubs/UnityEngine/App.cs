@@ -9,9 +9,7 @@ using System.Text.Json.Nodes;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Application
     {
@@ -21,9 +19,7 @@ namespace UnityEngine
 
         public static int targetFrameRate = -1;
         public static bool runInBackground;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         static string Beside(string name) => Path.Combine(AppContext.BaseDirectory, name);
-        public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static string streamingAssetsPath => Beside("StreamingAssets");
 
         /// <summary>UNITY_PERSISTENT_DATA_PATH when set, else "persistent" beside the program; created if missing.</summary>
@@ -84,19 +80,8 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) => Set(key, "s", value ?? "");
         public static void SetInt(string key, int value) => Set(key, "i", value.ToString());
-        public static void SetFloat(string key, float value) => Set(key, "f", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
         public static string GetString(string key, string defaultValue = "") => Get(key, "s") ?? defaultValue;
         public static int GetInt(string key, int defaultValue = 0) => Get(key, "i") is string s ? int.Parse(s) : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) =>
-            Get(key, "f") is string s ? float.Parse(s, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
-        public static bool HasKey(string key) => Read().ContainsKey(key);
-        public static void DeleteKey(string key)
-        {
-            var d = Read();
-            if (d.Remove(key)) System.IO.File.WriteAllText(File, JsonSerializer.Serialize(d));
-        }
-        public static void DeleteAll() => System.IO.File.Delete(File);
-        public static void Save() { }
     }
 
     /// <summary>Public and [SerializeField] fields, nested classes, arrays and List&lt;T&gt;; properties are ignored.</summary>
@@ -165,7 +150,6 @@ namespace UnityEngine
 
     public class WWW
     {
-        public WWW(string url) { this.url = url; }
-        public string url { get; }
+        public WWW(string url) { }
     }
 }

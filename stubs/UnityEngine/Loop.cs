@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float fixedDeltaTime => 1f / 60;
         public static int frameCount { get; internal set; }
         public static float time => (float)(frameCount / 60.0);
-        public static float timeScale = 1f;
     }
 
     /// <summary>The host's handle on the engine: Unity has no call that steps frames, so tests and the example use this.</summary>
@@ -78,7 +77,6 @@ namespace UnityEngine
             Physics.contacts.Clear();
             Resources.cache.Clear();
             Time.frameCount = 0;
-            Time.timeScale = 1;
             QualitySettings.shadowDistance = 150;
             Debug.unityLogger.logEnabled = true;
         }
@@ -86,7 +84,7 @@ namespace UnityEngine
         static MonoBehaviour[] Live() =>
             objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<MonoBehaviour>()).ToArray();
 
-        static bool Ready(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.go.activeInHierarchy;
+        static bool Ready(MonoBehaviour mb) => !mb.destroyed && mb.go.activeInHierarchy;
 
         static void Pass(MonoBehaviour[] live, string msg)
         {
@@ -135,7 +133,7 @@ namespace UnityEngine
                 mb.awoken = true;
                 Send(mb, "Awake");
             }
-            if (mb.enabled && !mb.onEnabled && !mb.destroyed && mb.go.activeInHierarchy)
+            if (!mb.onEnabled && !mb.destroyed && mb.go.activeInHierarchy)
             {
                 mb.onEnabled = true;
                 Send(mb, "OnEnable");
@@ -147,12 +145,6 @@ namespace UnityEngine
             if (!mb.onEnabled) return;
             mb.onEnabled = false;
             Send(mb, "OnDisable");
-        }
-
-        internal static void EnabledChanged(MonoBehaviour mb)
-        {
-            if (mb.go.template || !mb.awoken || !mb.go.activeInHierarchy) return;
-            if (mb.enabled) Wake(mb); else Disable(mb);
         }
 
         /// <summary>Sends Awake/OnEnable or OnDisable down the hierarchy when g's activeInHierarchy changed.</summary>
@@ -219,13 +211,6 @@ namespace UnityEngine
         internal static Object Clone(Object original, Transform parent, bool worldStays)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (original is Material mat) return new Material(mat) { name = mat.name + "(Clone)" };
-            if (!(original is GameObject) && !(original is Component))
-            {
-                Object o = original.Copy();
-                o.name = original.name + "(Clone)";
-                return o;
-            }
             GameObject src = original as GameObject ?? ((Component)original).go;
             var map = new Dictionary<Object, Object>();
             bool before = building;

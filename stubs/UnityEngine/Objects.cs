@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public virtual string name { get => _name; set => _name = value; }
         public int GetInstanceID() => id;
-        public override string ToString() => name + " (" + GetType().FullName + ")";
 
         static bool Dead(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b)
@@ -31,7 +30,6 @@ namespace UnityEngine
         {
             if (!Dead(obj)) UnityHost.dying.Add((obj, Time.time + t));
         }
-        public static void DestroyImmediate(Object obj) => UnityHost.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject g = target as GameObject ?? (target as Component)?.go;
@@ -42,13 +40,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Transform parent) => UnityHost.Clone(original, parent, false);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-
-        internal Object Copy()
-        {
-            var o = (Object)MemberwiseClone();
-            o.id = ++nextId;
-            return o;
-        }
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => UnityHost.Find(type).FirstOrDefault();
@@ -63,7 +54,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -77,7 +67,6 @@ namespace UnityEngine
         }
 
         public Transform transform => tr;
-        public GameObject gameObject => this;
         public bool activeSelf => self;
         public bool activeInHierarchy => self && (tr.p == null || tr.p.go.activeInHierarchy);
 
@@ -92,16 +81,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
-            if (type == typeof(RectTransform) || type == typeof(Transform))
-            {
-                if (type == typeof(Transform) || tr is RectTransform) return tr;
-                var r = new RectTransform { go = this, lp = tr.lp, lr = tr.lr, ls = tr.ls, p = tr.p, kids = tr.kids };
-                if (tr.p != null) tr.p.kids[tr.p.kids.IndexOf(tr)] = r;
-                foreach (Transform k in r.kids) k.p = r;
-                tr.destroyed = true;
-                comps[0] = tr = r;
-                return r;
-            }
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             comps.Add(c);
@@ -110,11 +89,9 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
         public Component GetComponent(string type) => comps.FirstOrDefault(c => c.GetType().Name == type);
         public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => Tree(includeInactive).OfType<T>().FirstOrDefault();
+        public T GetComponentInChildren<T>() => Tree(false).OfType<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).OfType<T>().ToArray();
         public T GetComponentInParent<T>()
         {
@@ -152,32 +129,13 @@ namespace UnityEngine
         internal GameObject go;
         public GameObject gameObject => go;
         public Transform transform => go.tr;
-        public string tag { get => go.tag; set => go.tag = value; }
         public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public Component GetComponent(string type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     }
 
-    public class Behaviour : Component
-    {
-        bool en = true;
-        public bool enabled
-        {
-            get => en;
-            set
-            {
-                if (en == value) return;
-                en = value;
-                if (this is MonoBehaviour mb) UnityHost.EnabledChanged(mb);
-            }
-        }
-    }
+    public class Behaviour : Component { }
 
     public class MonoBehaviour : Behaviour
     {
@@ -186,23 +144,16 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => UnityHost.AddInvoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             UnityHost.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => UnityHost.invokes.RemoveAll(i => i.mb == this);
-        public void CancelInvoke(string methodName) => UnityHost.invokes.RemoveAll(i => i.mb == this && i.name == methodName);
-        public bool IsInvoking(string methodName) => UnityHost.invokes.Exists(i => i.mb == this && i.name == methodName);
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class HideInInspector : Attribute { }
 
     public class PropertyAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class RangeAttribute : PropertyAttribute
     {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 }

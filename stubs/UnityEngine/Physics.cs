@@ -5,23 +5,11 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
-    public struct Bounds
-    {
-        public Vector3 center, size;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents => size * 0.5f;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
-    }
-
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
-        public Bounds bounds => new Bounds(Center, Half * 2);
         internal virtual Vector3 Center => transform.position;
         internal virtual Vector3 Half => Vector3.zero;
         internal virtual float Radius => -1;
@@ -61,13 +49,11 @@ namespace UnityEngine
     {
         public float mass = 1, drag;
         public Vector3 velocity;
-        public bool useGravity = true, isKinematic;
+        public bool isKinematic;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        public void AddForce(Vector3 force)
         {
-            float dt = Time.fixedDeltaTime;
-            velocity += mode == ForceMode.Force ? force * (dt / mass) : mode == ForceMode.Impulse ? force / mass :
-                mode == ForceMode.Acceleration ? force * dt : force;
+            velocity += force * (Time.fixedDeltaTime / mass);
         }
     }
 
@@ -75,18 +61,14 @@ namespace UnityEngine
     {
         public Collider collider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
         public Collision(Collider other) { collider = other; }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public static class Physics
@@ -166,9 +148,6 @@ namespace UnityEngine
                     if (!mb.destroyed && g.activeInHierarchy) UnityHost.Send(mb, msg, arg);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = -1) =>
-            Hits(origin, direction, maxDistance, layerMask).Any();
-
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1)
         {
             RaycastHit[] all = RaycastAll(origin, direction, maxDistance, layerMask);
@@ -211,7 +190,7 @@ namespace UnityEngine
                     if (miss || lo > hi || lo < 0) continue;
                     t = lo;
                 }
-                if (t >= 0 && t <= max) yield return new RaycastHit { collider = col, point = o + d * t, distance = t };
+                if (t >= 0 && t <= max) yield return new RaycastHit { collider = col, distance = t };
             }
         }
     }

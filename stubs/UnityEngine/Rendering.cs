@@ -1,12 +1,11 @@
 // Stand-in for the Unity engine (UnityEngine): camera projection, and renderers, materials, textures and audio as state only.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.Rendering;
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+    public enum ShadowCastingMode { Off, On }
 }
 
 namespace UnityEngine
@@ -24,11 +23,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000;
+        public float fieldOfView = 60;
         public float aspect => (float)Screen.width / Screen.height;
-
-        public static Camera main =>
-            (Camera)UnityHost.Find(typeof(Camera)).FirstOrDefault(c => ((Camera)c).enabled && ((Camera)c).go.tag == "MainCamera");
 
         /// <summary>Perspective projection: x, y in 0..1 inside the view, z the distance along the camera's forward.</summary>
         public Vector3 WorldToViewportPoint(Vector3 position)
@@ -66,7 +62,6 @@ namespace UnityEngine
     {
         Material[] shared = new Material[0];
         [NonSerialized] HashSet<Material> owned = new HashSet<Material>();
-        public bool enabled = true;
         public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
 
         void Own()
@@ -83,12 +78,10 @@ namespace UnityEngine
         public Material material
         {
             get { Own(); return shared[0]; }
-            set => sharedMaterial = value;
         }
         public Material[] materials
         {
             get { Own(); return (Material[])shared.Clone(); }
-            set => shared = (Material[])value.Clone();
         }
         public Material sharedMaterial
         {
@@ -98,11 +91,6 @@ namespace UnityEngine
                 if (shared.Length == 0) shared = new Material[1]; else shared = (Material[])shared.Clone();
                 shared[0] = value;
             }
-        }
-        public Material[] sharedMaterials
-        {
-            get => (Material[])shared.Clone();
-            set => shared = (Material[])value.Clone();
         }
     }
 
@@ -116,9 +104,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public float volume = 1;
-        public void Play() { }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
     }
 
@@ -126,11 +111,7 @@ namespace UnityEngine
     {
         readonly byte[] data;
         string str;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { str = text; data = System.Text.Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text => str ??= new System.IO.StreamReader(new System.IO.MemoryStream(data), true).ReadToEnd();
-        public byte[] bytes => data;
-        public override string ToString() => text;
     }
 }

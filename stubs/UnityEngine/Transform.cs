@@ -1,13 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine): the transform hierarchy and its world/local math.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 lp, ls = Vector3.one;
         internal Quaternion lr = Quaternion.identity;
@@ -31,14 +28,11 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => p == null ? ls : Vector3.Scale(p.lossyScale, ls);
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
-        public Transform parent { get => p; set => SetParent(value); }
+        public Transform parent => p;
         public Transform root => p == null ? this : p.root;
         public int childCount => kids.Count;
         public Transform GetChild(int index) => kids[index];
-        public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 
         public void SetParent(Transform parent) => SetParent(parent, true);
         public void SetParent(Transform parent, bool worldPositionStays)
@@ -70,18 +64,9 @@ namespace UnityEngine
         }
         public Vector3 InverseTransformPoint(Vector3 v) =>
             Div(Quaternion.Inverse(lr) * ((p == null ? v : p.InverseTransformPoint(v)) - lp), ls);
-        public Vector3 TransformDirection(Vector3 v) => rotation * v;
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo) =>
-            position += relativeTo == Space.Self ? rotation * translation : translation;
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) lr = lr * q;
-            else rotation = q * rotation;
-        }
+        public void Translate(Vector3 translation) => position += rotation * translation;
+        public void Rotate(Vector3 eulers) => lr = lr * Quaternion.Euler(eulers);
 
         public Transform Find(string name)
         {
@@ -94,7 +79,6 @@ namespace UnityEngine
             return t;
         }
 
-        public int GetSiblingIndex() => p == null ? 0 : p.kids.IndexOf(this);
         public void SetAsFirstSibling()
         {
             if (p == null) return;
@@ -106,7 +90,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchoredPosition { get => lp; set => lp = new Vector3(value.x, value.y, lp.z); }
         public Vector3 anchoredPosition3D { get => lp; set => lp = value; }
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum FontStyle { Normal }
 
     public class Canvas : Behaviour { }
 
@@ -18,7 +18,6 @@ namespace UnityEngine
     public class Font : Object
     {
         readonly HashSet<(char, int, FontStyle)> requested = new HashSet<(char, int, FontStyle)>();
-        public Font() { }
         public Font(string name) { this.name = name; }
 
         public void RequestCharactersInTexture(string characters, int size = 0, FontStyle style = FontStyle.Normal)
@@ -43,14 +42,12 @@ namespace UnityEngine.UI
         public Color color = Color.white;
     }
 
-    public class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         static readonly Font arial = new Font("Arial");
         public string text = "";
@@ -64,6 +61,8 @@ namespace UnityEngine.UI
         public class ButtonClickedEvent : UnityEvent { }
         [NonSerialized] public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
+
+    public class GraphicRaycaster : MonoBehaviour { }
 }
 
 namespace UnityEngine.Events
@@ -76,43 +75,18 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke()
         {
             foreach (UnityAction a in calls.ToArray()) a();
-        }
-    }
-
-    public class UnityEvent<T0>
-    {
-        readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
-        public void Invoke(T0 arg0)
-        {
-            foreach (UnityAction<T0> a in calls.ToArray()) a(arg0);
         }
     }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public class EventSystem : MonoBehaviour
+    public class PointerEventData
     {
-        public static EventSystem current;
-    }
-
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem = null) { }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem = null) : base(eventSystem) { }
-        public Vector2 position, delta;
+        public Vector2 position;
     }
 
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
@@ -124,10 +98,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
 
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
+    public struct Scene { }
 
     /// <summary>
     /// There are no scene files: at the end of the frame LoadScene runs the builder the host put in UnityHost.Scenes
@@ -155,7 +126,7 @@ namespace UnityEngine.SceneManagement
                 try
                 {
                     build();
-                    sceneLoaded?.Invoke(new Scene { name = name }, mode);
+                    sceneLoaded?.Invoke(new Scene(), mode);
                 }
                 catch (Exception e)
                 {

@@ -18,7 +18,7 @@ namespace XLua
         }
     }
 
-    public class LuaEnv : IDisposable
+    public class LuaEnv
     {
         static readonly List<Action<LuaEnv, ObjectTranslator>> initers = new List<Action<LuaEnv, ObjectTranslator>>();
         internal static readonly ConditionalWeakTable<Script, ObjectTranslator> translators = new ConditionalWeakTable<Script, ObjectTranslator>();
@@ -59,11 +59,6 @@ namespace XLua
         public object[] DoString(string chunk, string chunkName = "chunk", LuaTable env = null)
         {
             return ObjectTranslator.Run(() => ObjectTranslator.Results(script, script.DoString(chunk, env?.table, chunkName)));
-        }
-
-        public void Dispose()
-        {
-            translators.Remove(script);
         }
     }
 
@@ -107,13 +102,6 @@ namespace XLua
             set { Set(field, value); }
         }
 
-        public int Length => table.Length;
-
-        public override string ToString()
-        {
-            return "table :" + table.GetHashCode();
-        }
-
         // Raw get, then the metatable's __index (table or function) as Lua's t[k] does.
         static DynValue Lookup(Table t, DynValue k)
         {
@@ -124,7 +112,7 @@ namespace XLua
         }
     }
 
-    public class LuaFunction : IDisposable
+    public class LuaFunction
     {
         internal readonly DynValue fn;
         readonly Script script;
@@ -163,10 +151,6 @@ namespace XLua
                 Expression.NewArrayInit(typeof(object), ps.Select(p => Expression.Convert(p, typeof(object)))));
             if (m.ReturnType != typeof(void)) body = Expression.Convert(body, m.ReturnType);
             return Expression.Lambda(t, body, ps).Compile();
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

@@ -78,7 +78,7 @@ namespace XLua
 
     public enum LuaTypes
     {
-        LUA_TNONE = -1, LUA_TNIL = 0, LUA_TBOOLEAN, LUA_TLIGHTUSERDATA, LUA_TNUMBER, LUA_TSTRING,
+        LUA_TNONE = -1, LUA_TNIL = 0, LUA_TBOOLEAN, LUA_TNUMBER = 3, LUA_TSTRING,
         LUA_TTABLE, LUA_TFUNCTION, LUA_TUSERDATA, LUA_TTHREAD
     }
 
@@ -179,7 +179,7 @@ namespace XLua
         internal static object[] Results(Script s, DynValue r)
         {
             var all = r.Type == DataType.Tuple ? r.Tuple : r.IsVoid() ? new DynValue[0] : new[] { r };
-            return all.Length == 0 ? new object[] { null } : all.Select(v => ToClr(s, v)).ToArray();
+            return all.Length == 0 ? null : all.Select(v => ToClr(s, v)).ToArray();
         }
 
         internal static DynValue ToLua(Script s, object o)

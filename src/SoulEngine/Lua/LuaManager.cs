@@ -34,7 +34,7 @@ namespace SoulEngine.Lua
                 Log.Error("lua script not found: " + name);
                 return new object[] { null };
             }
-            return GetLuaEnv().DoString(text, name);
+            return GetLuaEnv().DoString(text, name) ?? new object[] { null };
         }
     }
 }

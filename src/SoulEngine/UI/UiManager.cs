@@ -11,11 +11,12 @@ namespace SoulEngine.UI
             DontDestroyOnLoad(root);
             UiRoot.uiRoot = root.AddComponent<UiRoot>();
 
-            GameObject canvas = new GameObject("UiCanvas");
+            GameObject canvas = new GameObject("UiCanvas", typeof(RectTransform));
             canvas.transform.SetParent(root.transform);
             UiRoot.uiRoot.UiCanvas = canvas.AddComponent<UiCanvas>();
             UiRoot.uiRoot.UiCanvas.Canvas = canvas.AddComponent<Canvas>();
-            canvas.AddComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
+            canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
+            canvas.AddComponent<UnityEngine.UI.GraphicRaycaster>();
         }
 
         /// <summary>
