@@ -133,7 +133,7 @@ namespace UnityEngine
                 mb.awoken = true;
                 Send(mb, "Awake");
             }
-            if (!mb.onEnabled && !mb.destroyed && mb.go.activeInHierarchy)
+            if (!mb.onEnabled && Ready(mb))
             {
                 mb.onEnabled = true;
                 Send(mb, "OnEnable");
