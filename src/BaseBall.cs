@@ -129,7 +129,7 @@ public class BaseBall : MonoBehaviour
         bumpEffect.transform.position = transform.position;
 
         // The ball is hidden here and only the timer below brings it back, after 2 seconds.
-        // OnDestroy cancels the same "BaseBall" key.
+        // OnDestroy cancels the same key, which is this ball's own.
         isDead = true;
         gameObject.SetActive(false);
 
@@ -138,7 +138,7 @@ public class BaseBall : MonoBehaviour
         {
             SSoundManager.PlaySound("Sounds/jog");
         }
-        SoulEngine.TimerManager.Invoke("BaseBall", 2f, () =>
+        SoulEngine.TimerManager.Invoke("BaseBall" + GetInstanceID(), 2f, () =>
         {
             bumpEffect.SetActive(false);
             Destroy(bumpEffect);
@@ -277,6 +277,6 @@ public class BaseBall : MonoBehaviour
     void OnDestroy()
     {
         // Stops a pending respawn from touching a destroyed object.
-        SoulEngine.TimerManager.CancleInvoke("BaseBall");
+        SoulEngine.TimerManager.CancleInvoke("BaseBall" + GetInstanceID());
     }
 }

@@ -133,6 +133,10 @@ public class RoundTests : GameTest
         Assert.Equal(104, player.score);
         Assert.Equal(1, player.killPlayerCount);
         Assert.Equal(1, player.timeDoubleKill);
+        // Another ball that dies and is destroyed meanwhile must not cancel this respawn.
+        BaseBall gone = SceneBuilder.Ball<BaseBall>("Gone", new Vector3(-50, 0, -50));
+        gone.Dead();
+        Object.Destroy(gone.gameObject);
         UnityHost.Run(2.05f);
         Assert.False(small.isDead);
         Assert.True(small.gameObject.activeSelf);
