@@ -126,13 +126,13 @@ public class CameraBehaviour : MonoBehaviour
             var tag = item.collider.gameObject.tag;
             if(tag == "Building")
             {
-                // The whole hierarchy under the hit is faded, but only the renderer on the hit
-                // transform itself is tracked for restoring.
+                // The whole hierarchy under the hit is faded, and each of its renderers is tracked
+                // for restoring.
                 SetAlpha(item.transform, true);
-                MeshRenderer r = item.transform.GetComponent<MeshRenderer>();
-                if(r && !_currentRends.Contains(r))
+                foreach (MeshRenderer r in item.transform.GetComponentsInChildren<MeshRenderer>())
                 {
-                    _currentRends.Add(r);
+                    if(!_currentRends.Contains(r))
+                        _currentRends.Add(r);
                 }
             }
         }
@@ -148,8 +148,8 @@ public class CameraBehaviour : MonoBehaviour
                 {
                     SetAlpha(item.transform, false);
                 }
-                _lastRends.RemoveAt(i);
             }
+            _lastRends.RemoveAt(i);
         }
         _lastRends.AddRange(_currentRends);
         _currentRends.Clear();

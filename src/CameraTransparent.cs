@@ -99,10 +99,10 @@ public class CameraTransparent : MonoBehaviour
             if(tag == "Building")
             {
                 SetAlpha(item.transform, true);
-                MeshRenderer r = item.transform.GetComponent<MeshRenderer>();
-                if(r && !_currentRends.Contains(r))
+                foreach (MeshRenderer r in item.transform.GetComponentsInChildren<MeshRenderer>())
                 {
-                    _currentRends.Add(r);
+                    if(!_currentRends.Contains(r))
+                        _currentRends.Add(r);
                 }
             }
         }
@@ -117,8 +117,8 @@ public class CameraTransparent : MonoBehaviour
                 {
                     SetAlpha(item.transform, false);
                 }
-                _lastRends.RemoveAt(i);
             }
+            _lastRends.RemoveAt(i);
         }
         // This frame's hits become the candidates for restoring next frame.
         _lastRends.AddRange(_currentRends);

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using SoulEngine;
 using SoulEngine.UI;
 using UnityEngine;
@@ -8,15 +10,22 @@ public class CameraTests : GameTest
 {
     static readonly Vector3 Eye = new Vector3(0, 15.2f, -17.46f);
 
-    // One building across the ray from the camera to its parent, one around the camera's trigger box.
+    // Two buildings across the ray from the camera to its parent, one of them with its renderer on a
+    // child, and one around the camera's trigger box.
     static Building[] InTheWay(Vector3 target)
     {
-        return new[] { SceneBuilder.Building("h1aa_ray", target + Eye / 2 - Vector3.up * 2, 4), SceneBuilder.Building("h1aa_box", target + Eye - Vector3.up * 2, 4) };
+        GameObject kid = new GameObject("h1aa_kid");
+        kid.transform.position = target + Eye / 4 - Vector3.up * 2;
+        BoxCollider box = kid.AddComponent<BoxCollider>();
+        box.size = Vector3.one * 4;
+        box.center = Vector3.up * 2;
+        SceneBuilder.Child(kid.transform, "Mesh").gameObject.AddComponent<MeshRenderer>();
+        return new[] { SceneBuilder.Building("h1aa_ray", target + Eye / 2 - Vector3.up * 2, 4), SceneBuilder.Building("h1aa_box", target + Eye - Vector3.up * 2, 4), kid.AddComponent<Building>() };
     }
 
     static Material Look(Building building)
     {
-        return building.GetComponent<MeshRenderer>().sharedMaterial;
+        return building.GetComponentsInChildren<MeshRenderer>()[0].sharedMaterial;
     }
 
     [Fact]
@@ -41,6 +50,12 @@ public class CameraTests : GameTest
             Assert.Equal("Mobile/Diffuse Alpha", Look(building).shader.name);
             Assert.Equal<Color>(new Color32(112, 124, 174, 61), Look(building).color);
             building.transform.position = new Vector3(-60, 0, 60);
+        }
+        foreach (MonoBehaviour camera in new MonoBehaviour[] { Object.FindObjectOfType<CameraBehaviour>(), Object.FindObjectOfType<CameraTransparent>() })
+        {
+            // A renderer the ray keeps hitting is tracked once, not once a frame.
+            var rends = (List<MeshRenderer>)camera.GetType().GetField("_lastRends", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(camera);
+            Assert.Equal(rends.Distinct().Count(), rends.Count);
         }
         UnityHost.Step();
         Assert.All(buildings, building => Assert.Equal("Mobile/Diffuse", Look(building).shader.name));
