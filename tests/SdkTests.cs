@@ -27,6 +27,9 @@ public class SdkTests : GameTest
         Assert.False(ads.AdsReady("daily"));
         ads.ShowAds("daily", name => shown++);
         Assert.Equal(2, shown);
+        // Adding the item again, as the next launch does, keeps today's count.
+        ads.AddAdsItem("daily", 0, 2);
+        Assert.False(ads.AdsReady("daily"));
 
         ads.ShowAds("unknown", name => shown++);
         Assert.Equal(2, shown);

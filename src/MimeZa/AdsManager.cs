@@ -119,7 +119,8 @@ namespace MimeZa
 
         private void SetCoolTime(string name)
         {
-            if (this.adsItems[name].CoolTime > 0)
+            // A daily cap needs the stamp too, as InitDayNum reads its day.
+            if (this.adsItems[name].CoolTime > 0 || this.adsItems[name].EveryDayShowNum > 0)
             {
                 // Stores the cooldown end, not the show time: now 1000 with CoolTime 60 stores
                 // 1060, ready once the time passes 1060.
