@@ -61,9 +61,8 @@ public class LuaTests : GameTest
         LuaTable list = new List<string> { "a", "b", "c" }.ToLuaTable();
         LuaTable map = new Dictionary<int, string> { { 7, "gold" } }.ToLuaTable();
 
-        Assert.Equal("a", list.Get<string>("0"));
-        Assert.Equal("c", list.Get<string>("2"));
-        Assert.Null(list.Get<string>("3"));
+        env.Global.Set("list", list);
+        Assert.Equal(new object[] { 3.0, "a", "c" }, env.DoString("return #list, list[1], list[3]"));
         Assert.Equal("gold", map[7]);
         Assert.Null(map["7"]);
     }

@@ -178,8 +178,8 @@ namespace SoulEngine.Lua
         }
 
         /// <summary>
-        /// Keys are the position as a string, so Lua sees "0", "1", "2" rather than 1, 2, 3; a list
-        /// of three items gives keys "0" to "2", and ipairs finds nothing.
+        /// Keys are the position counted from 1, as Lua sequences are, so a list of three items gives
+        /// keys 1 to 3 for ipairs and the length operator.
         /// </summary>
         public static LuaTable CreateLuaTable(IEnumerable objs)
         {
@@ -187,7 +187,7 @@ namespace SoulEngine.Lua
             var idx = 0;
             foreach (var objItem in objs)
             {
-                luaObjs[idx.ToString()] = objItem;
+                luaObjs[idx + 1] = objItem;
                 idx++;
             }
             return luaObjs;
