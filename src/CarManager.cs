@@ -34,7 +34,6 @@ public class CarManager : MonoBehaviour
             carList.Add(obj);
 
         }
-        isStart = true;
 
         EventControl.AddListener(this, EventMesg.GAME_GAMESTARTPLAY, OnGameStart);
         EventControl.AddListener(this, EventMesg.GAME_GAMEOVER, OnGameOver);
@@ -101,6 +100,7 @@ public class CarManager : MonoBehaviour
 
     void OnGameStart()
     {
+        isStart = true;
         for (int i = 0; i < carList.Count; i++)
         {
             // Only active cars start and get their collider; inactive ones stay collider-off.
