@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using SoulEngine;
@@ -148,10 +149,10 @@ public class CameraBehaviour : MonoBehaviour
                 {
                     SetAlpha(item.transform, false);
                 }
+                _lastRends.RemoveAt(i);
             }
-            _lastRends.RemoveAt(i);
         }
-        _lastRends.AddRange(_currentRends);
+        _lastRends.AddRange(_currentRends.Except(_lastRends));
         _currentRends.Clear();
 
 

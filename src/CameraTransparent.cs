@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using SoulEngine;
 
@@ -117,11 +118,11 @@ public class CameraTransparent : MonoBehaviour
                 {
                     SetAlpha(item.transform, false);
                 }
+                _lastRends.RemoveAt(i);
             }
-            _lastRends.RemoveAt(i);
         }
         // This frame's hits become the candidates for restoring next frame.
-        _lastRends.AddRange(_currentRends);
+        _lastRends.AddRange(_currentRends.Except(_lastRends));
         _currentRends.Clear();
     }
 }
