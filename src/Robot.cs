@@ -48,7 +48,6 @@ public class Robot : BaseBall
         if (GlobalData.GameStart)
         {
             ActionLimitTime -= Time.deltaTime;
-            MoveToTarget();
             if (ball.scale > 3 && ball.scale <= 6)
             {
                 ball.MoveSpeed = 15f;
@@ -79,6 +78,7 @@ public class Robot : BaseBall
                 ball.MoveSpeed = 17f;
                 ball.spin.Set(Vector3.right, 8f);
             }
+            MoveToTarget();
             
             
         }
@@ -108,9 +108,6 @@ public class Robot : BaseBall
             // horizontal step.
             Vector3 targetNormal = TargetPosition - transform.position;
 
-            Vector3 moveTargetNormal = targetNormal.normalized * MoveSpeed * Time.deltaTime;
-            transform.Translate(new Vector3(moveTargetNormal.x, 0, moveTargetNormal.z));
-
             float angle = targetNormal.Angle360();
             ball.trBall.localEulerAngles = new Vector3(0f, angle, 0f); 
             float distance = Vector3.Distance(TargetPosition, transform.position);
@@ -124,6 +121,8 @@ public class Robot : BaseBall
             {
                 ball.spin.Set(Vector3.right, ball.spin.Speed);
             }
+            Vector3 moveTargetNormal = targetNormal.normalized * MoveSpeed * Time.deltaTime;
+            transform.Translate(new Vector3(moveTargetNormal.x, 0, moveTargetNormal.z));
             if (trTarget != null)
             {
                 if (trTarget.gameObject.tag == "Building")
