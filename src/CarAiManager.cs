@@ -27,7 +27,7 @@ public class CarAiManager : MonoBehaviour
             }
             carManager.carList[i].transform.localPosition = wps[0];
             carManager.carList[i].path.wps = wps;
-            carManager.carList[i].SetPathConfig(GlobalData.MpveSpeed);
+            carManager.carList[i].SetPathConfig(GlobalData.MoveSpeed);
         }
 	}
 

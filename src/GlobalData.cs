@@ -3,7 +3,7 @@
 /// </summary>
 public class GlobalData
 {
-    public const float MpveSpeed = 10;
+    public const float MoveSpeed = 10;
     
     /// <summary>
     /// The only mutable member. The consts are copied into calling code at compile time.
