@@ -62,7 +62,7 @@ public class BaseBall : MonoBehaviour
 
         // Keeps the ball inside a square arena of half-size 125 minus half its scale. For example,
         // scale 10 gives a limit of 120. The sign of the position is kept and y is reset to 0.
-        float fMax = 125f - scale / 2;
+        float fMax = GlobalData.BoundaryDistance - scale / 2;
         if (Mathf.Abs(transform.position.x) >= fMax)
         {
             float x = fMax * transform.position.x / Mathf.Abs(transform.position.x);
@@ -181,7 +181,7 @@ public class BaseBall : MonoBehaviour
     void AddSpinComponent()
     {
         spin = transform.GetChildByName("model").gameObject.AddComponent<Spin>();
-        spin.Set(Vector3.right, 8f);
+        spin.Set(Vector3.right, GlobalData.SpinSpeed);
     }
 
     /// <summary>

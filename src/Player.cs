@@ -23,7 +23,7 @@ public class Player : BaseBall
         // Spin stays off until the first joystick move.
         ball.spin.Set(Vector3.right, 0f);
 
-        MoveSpeed = 10f;
+        MoveSpeed = GlobalData.MoveSpeed;
         // Joystick callbacks are static, so the last Player to wake owns them.
         Joystick.OnTouchMove = OnTouchMove;
         Joystick.OnTouchUp = OnTouchUp;

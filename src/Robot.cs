@@ -27,7 +27,7 @@ public class Robot : BaseBall
         buildingOdds = UnityEngine.Random.Range(7, 10);
         gameObject.tag = "Player";
         ball = GetComponent<BaseBall>();
-        MoveSpeed = 10f;
+        MoveSpeed = GlobalData.MoveSpeed;
     }
 
     void Start()

@@ -38,9 +38,9 @@ namespace XLua.CSObjectWrap
 		    // Two class-level entries are reserved, matching the single LenLimit field registered
 		    // next.
 		    Utils.BeginClassRegister(type, L, __CreateInstance, 2, 0, 0);
-			// LenLimit is pushed as the literal 20480, fixed when the registration runs; scripts
-			// read this copy, not a live C# field.
-			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "LenLimit", 20480);
+			// LenLimit's value is pushed once, when the registration runs; scripts read this copy,
+			// not a live C# field.
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "LenLimit", SoulEngine.Net.SWritePacket.LenLimit);
             
 			
 			Utils.EndClassRegister(type, L, translator);
