@@ -97,10 +97,10 @@ namespace SoulEngine.Lua
             OnTriggerExitFunction?.Call(col);
         }
 
-        public void RegisterToLuaTable(string lueFileName)
+        public void RegisterToLuaTable(string luaFileName)
         {
-            LuaScriptName = lueFileName;
-            var result = UnitySingleton<LuaManager>.Instance.DoString(lueFileName);
+            LuaScriptName = luaFileName;
+            var result = UnitySingleton<LuaManager>.Instance.DoString(luaFileName);
             // The script must return a table as its first value. Anything else leaves LuaScript
             // null.
             LuaScript = result[0] as LuaTable;
@@ -108,7 +108,7 @@ namespace SoulEngine.Lua
             // Without a table, no script function is fetched or host field set on this call.
             if (LuaScript == null)
             {
-                Log.Error("lua script no table callback...." + lueFileName);
+                Log.Error("lua script no table callback...." + luaFileName);
             }
             else
             {

@@ -62,15 +62,14 @@ namespace SoulEngine.Lua
         /// panel is exposed to the script as Panel. If the chunk does not return a table, an error
         /// is logged and no callbacks are bound.
         /// </summary>
-        public void RegisterToLuaTable(string lueFileName, LuaTable panel)
+        public void RegisterToLuaTable(string luaFileName, LuaTable panel)
         {
-            LuaScriptName = lueFileName;
-            object[] luaScript = null;
-            luaScript = UnitySingleton<LuaManager>.Instance.DoString(lueFileName);
+            LuaScriptName = luaFileName;
+            object[] luaScript = UnitySingleton<LuaManager>.Instance.DoString(luaFileName);
             LuaScript = luaScript[0] as LuaTable;
             if (LuaScript == null)
             {
-                Log.Error("lua script no table callback...." + lueFileName);
+                Log.Error("lua script no table callback...." + luaFileName);
             }
             else
             {

@@ -132,12 +132,10 @@ namespace SoulEngine.Lua
             ui.RegisterToLuaTable(mediatorName,LuaScript);
             return ui.LuaScript;
         }
-        public void RegisterToLuaTable(string lueFileName)
+        public void RegisterToLuaTable(string luaFileName)
         {
-            LuaScriptName = lueFileName;
-            object[] luaScript = null;
-
-            luaScript = UnitySingleton<LuaManager>.Instance.DoString(lueFileName);
+            LuaScriptName = luaFileName;
+            object[] luaScript = UnitySingleton<LuaManager>.Instance.DoString(luaFileName);
 
 
             // On a non-table result this returns early, leaving every callback null so the panel
@@ -145,7 +143,7 @@ namespace SoulEngine.Lua
             LuaScript = luaScript[0] as LuaTable;
             if (LuaScript == null)
             {
-                Log.Error("lua script no table callback...." + lueFileName);
+                Log.Error("lua script no table callback...." + luaFileName);
                 return;
             }
             LuaScript.Set("NewPanel", NewPanelFunction);
